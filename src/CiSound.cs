@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CiSound : MonoBehaviour {
+
+	public AudioClip _catSound;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+
+	}
+
+	void CiSoundPlay()
+	{
+		GetComponent<AudioSource>().clip = _catSound;
+		GetComponent<AudioSource>().Play();
+	}
+}
