@@ -10,10 +10,11 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		public static List<GameObject> roots = new List<GameObject>();
+		internal static List<GameObject> roots = new List<GameObject>();
 		// The scene builders, by build index; the player registers them.
 		public static Action[] scenes = new Action[0];
-		public static bool building, quitting, over;
+		internal static bool building, quitting;
+		public static bool over;
 		internal static int nextScene = -1;
 		internal static List<Object> doomed = new List<Object>();
 		static List<Action> answers = new List<Action>();
