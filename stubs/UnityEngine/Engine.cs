@@ -31,6 +31,8 @@ namespace UnityEngine
 			return roots.ToArray().SelectMany(Tree);
 		}
 
+		static Component[] Live() => All().SelectMany(g => g.components).Where(c => c.on).ToArray();
+
 		static IEnumerable<GameObject> Tree(GameObject g)
 		{
 			return new[] { g }.Concat(g.transform.children.ToArray().SelectMany(t => Tree(t.gameObject)));
@@ -115,14 +117,13 @@ namespace UnityEngine
 		{
 			if (over)
 				return;
-			foreach (var report in answers.ToArray())
-			{
-				answers.Remove(report);
+			List<Action> due = answers;
+			answers = new List<Action>();
+			foreach (var report in due)
 				report();
-			}
 			Input.NextFrame();
 			Time.time += Time.deltaTime;
-			var live = All().SelectMany(g => g.components).Where(c => c.on).ToArray();
+			Component[] live = Live();
 			foreach (var c in live)
 				if (c.on && !c.started)
 				{
@@ -175,7 +176,7 @@ namespace UnityEngine
 			if (over)
 				return;
 			over = true;
-			foreach (var c in All().SelectMany(g => g.components).Where(c => c.on))
+			foreach (var c in Live())
 			{
 				c.on = false;
 				Call(c, "OnDisable");
