@@ -218,7 +218,8 @@ public class GameTests
 	public void SavingACatsPictureWritesThePngAndRestoresTheScreen()
 	{
 		string png = "/storage/emulated/0/DCIM/DoodleCat/cat_160.png";
-		File.Delete(png);
+		if (File.Exists(png))
+			File.Delete(png);
 		InGame();
 		OwnCat160();
 		Run("GM AlbumBtn", "AlbumMgr MyCatBtn", "CatItem(Clone) OnClick", "wait 0.1", "CatDetail SaveCatImage");
