@@ -20,6 +20,7 @@ public class DataManager : MonoBehaviour {
 			byte[] ba = System.Convert.FromBase64String(str);
 			MemoryStream ms = new MemoryStream(ba);
 			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new SaveBinder();
 			SaveInfo obj = ( SaveInfo )bf.Deserialize(ms);
 			GM.touchCount = obj.save_Count;
 			GM.first = obj.save_First;

@@ -54,6 +54,7 @@ public class GMDBMgr : MonoBehaviour {
 			byte[] ba = System.Convert.FromBase64String(str);
 			MemoryStream ms = new MemoryStream(ba);
 			BinaryFormatter bf = new BinaryFormatter();
+			bf.Binder = new SaveBinder();
 			saveGDB_Test = (Dictionary<int,ItemInfo>)bf.Deserialize(ms);
 			for(int i= 0; i <164; i++)
 			{				

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +68,16 @@ public class GameTests
 	{
 		Tap(1004);
 		Run("GM FinishBtn", "wait 3.5");
+	}
+
+	// A type that the game never saves; it tells when a save makes one.
+	[Serializable]
+	class Stranger
+	{
+		public static bool made;
+
+		[OnDeserialized]
+		void Made(StreamingContext context) => made = true;
 	}
 
 	static GameObject Find(string name) => Engine.All().First(g => g.name == name);
@@ -247,6 +259,18 @@ public class GameTests
 		Run("wait 5.1", "TitleTrance Prolog2", "wait 2.1", "GM TouchScreen");
 		Assert.Equal("8", Text("_touchCount"));
 		Assert.Equal(1, GM.item_DB[160].AMOUNT);
+		// A save edited to hold another type makes no such object, in either saved string.
+		var stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, new Stranger());
+		Stranger.made = false;
+		foreach (string key in new[] { "MemStrGDB", "MemStr3" })
+		{
+			PlayerPrefs.SetString(key, Convert.ToBase64String(stream.ToArray()));
+			PlayerPrefs.Save();
+			Restart();
+			Run("wait 5.1", "TitleTrance Prolog2", "wait 2.1");
+			Assert.False(Stranger.made);
+		}
 	}
 
 	[Fact]
