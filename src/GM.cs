@@ -712,6 +712,7 @@ public class GM : MonoBehaviour {
 		RewardPopMgr.aniDefultChk = true;
 		_rewardPop.SetActive(false);
 		_rewardCatNew.SetActive(false);
+		menuChk = 0;
 	}
 
 	public void RewardPopClose() // 보상 창 닫기

@@ -194,6 +194,12 @@ public class GameTests
 		Run("GM FinishBtn", "GM FailBtn", "wait 1");
 		Assert.Contains("[video ad] rewardedVideo Finished", Shown);
 		Assert.Single(GM.item_DB.Values, cat => cat.AMOUNT == 1 && cat.ID.ToString() == SpriteOf("_rewardCatSpr"));
+		// A video that fails still closes the popup and leaves the game open to taps.
+		UnityEngine.Advertisements.Advertisement.ready = false;
+		Run("wait 2.1", "GM FinishBtn", "GM FailBtn", "GM TouchScreen");
+		Assert.Contains("[video ad] rewardedVideo Failed", Shown);
+		Assert.False(Active("_rewardPop"));
+		Assert.Equal("1", Text("_touchCount"));
 	}
 
 	[Fact]
