@@ -45,6 +45,12 @@ public class EftSoundMgr : MonoBehaviour {
 				Camera();
 			}
 		}
+		else
+		{
+			hitSound = false;
+			getSound = false;
+			cameraSound = false;
+		}
 	}
 	
 	void Hit()

@@ -315,7 +315,7 @@ public class GameTests
 		Tap(1);
 		Assert.DoesNotContain("plays hit", Shown);
 		Run("GM SoundOn");
-		Assert.EndsWith("[SoundMgr] plays in-game music\n[EftSoundMgr] plays hit\n", Shown);
+		Assert.EndsWith("[SoundMgr] plays in-game music\n", Shown);
 	}
 
 	[Fact]
