@@ -295,9 +295,6 @@ public class GM : MonoBehaviour {
 		bannerView = new BannerView(adUnitId, GoogleMobileAds.Api.AdSize.SmartBanner, AdPosition.Bottom);
 		
 		// 배너 광고 요청 생성~
-		AdRequest.Builder AdRequestBuilder = new AdRequest.Builder();
-		
-		// 위의 광고 요청 내용을, SDK에 보내는 광고 요청으로 변환.
 		AdRequest request = new AdRequest.Builder().Build();
 		
 		// 광고 요청을 한다!
@@ -309,8 +306,6 @@ public class GM : MonoBehaviour {
    	// 일반 전면 광고
 	private void requestNewInterstitial()
 	{
-		AdRequest.Builder AdRequestBuilder = new AdRequest.Builder();
-		
 		adRequest = new AdRequest.Builder().Build();
 		
 		mInterstitialAd.LoadAd(adRequest);

@@ -65,7 +65,6 @@ public class GMDBMgr : MonoBehaviour {
 
 	void SaveData()
 	{
-		saveGDB_Test = new Dictionary<int, ItemInfo>();
 		saveGDB_Test = GM.item_DB;
 
 		BinaryFormatter bf = new BinaryFormatter();
@@ -85,7 +84,6 @@ public class GMDBMgr : MonoBehaviour {
 	{
 		if(ableSaveChk)
 		{
-			saveGDB_Test = new Dictionary<int, ItemInfo>();
 			saveGDB_Test = GM.item_DB;
 			
 			BinaryFormatter bf = new BinaryFormatter();
