@@ -120,9 +120,9 @@ public class GM : MonoBehaviour {
 		lastPlayTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		lastPlayTime = lastPlayTime.AddSeconds(lastPlayTimeSecond);
 		TimeSpan dif = DateTime.UtcNow.Subtract(lastPlayTime);
-		int c_alt = (int)dif.TotalSeconds;
+		int elapsedSeconds = (int)dif.TotalSeconds;
 
-		if(c_alt > unityAdsTime)
+		if(elapsedSeconds > unityAdsTime)
 		{
 			unityAdsChk = false;
 			unityAdsCanViewChk = true;
@@ -130,7 +130,7 @@ public class GM : MonoBehaviour {
 		else
 		{
 			unityAdsChk = true;
-			unityAdsTime -= c_alt;
+			unityAdsTime -= elapsedSeconds;
 			unityAdsCanViewChk = false;
 		}
 
